@@ -48,8 +48,8 @@ public static class Scene
 
 		GameObject reveal = new GameObject("Reveal");
 		ShowWithTimer timer = reveal.AddComponent<ShowWithTimer>();
-		timer.ShowDelay = 3;
-		timer.DisappearDelay = 5;
+		timer.ShowDelay = 15;
+		timer.DisappearDelay = 10;
 		reveal.AddComponent<AudioSource>();
 		reveal.AddComponent<Renderer>().enabled = false;
 		return spawner;

@@ -149,8 +149,9 @@ public class ScriptsTests
 	public void RevealShowsBetweenItsDelays()
 	{
 		Scene.Build();
-		Player.Run(2.9);
+		Player.Run(Player.Step);
 		ShowWithTimer reveal = Object.FindObjectsOfType<ShowWithTimer>()[0];
+		Player.Run(reveal.ShowDelay - 0.1);
 		Assert.False(reveal.GetComponent<Renderer>().enabled || reveal.GetComponent<AudioSource>().isPlaying);
 		Player.Run(0.2);
 		Assert.True(reveal.GetComponent<Renderer>().enabled && reveal.GetComponent<AudioSource>().isPlaying);
