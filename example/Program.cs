@@ -61,9 +61,10 @@ public static class Scene
 		for (int i = 0; i < 10; i++)
 		{
 			Player.Run(10);
-			Boids_Move[] irons = Object.FindObjectsOfType<Boids_Move>().Where(b => b.tag == "boid").ToArray();
+			Boids_Move[] boids = Object.FindObjectsOfType<Boids_Move>();
+			Boids_Move[] irons = boids.Where(b => b.tag == "boid").ToArray();
 			Camera camera = spawner.cam.GetComponent<Camera>();
-			System.Console.WriteLine($"t={Time.time:F2} toasters={Object.FindObjectsOfType<Boids_Move>().Length - irons.Length}"
+			System.Console.WriteLine($"t={Time.time:F2} toasters={boids.Length - irons.Length}"
 				+ $" irons={irons.Length} flocking={irons.Count(b => b.boidbehavior)} particles={Object.FindObjectsOfType<particule>().Length}"
 				+ $" centre={Boids_Spawner.CenterOfMassOfFlock} goal={spawner.goal.position} camera={spawner.cam.position}"
 				+ $" size={camera.orthographicSize:F2} sound={spawner.GetComponent<AudioSource>().isPlaying}"
