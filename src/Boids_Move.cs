@@ -57,15 +57,14 @@ public class Boids_Move : MonoBehaviour {
 		Array VoisinsProches = new Array();//declaration d'un tableau pour boids voisins
 		Vector3 direction;
 		Vector3 forward = new Vector3(0,0,0);
-		// Each pass runs OverlapSphere again; the boid itself is inside its own sphere and can be
-		// counted as a neighbour.
+		// Each pass runs OverlapSphere again; the boid itself is inside its own sphere and is skipped.
 		for (int i = 0; i < Physics.OverlapSphere(transform.position, DistanceView).Length; i++){//interation des boids dans la sphere de rayon DistanceView avec positon au boid
 			direction = Physics.OverlapSphere (transform.position, DistanceView)[i].transform.position - transform.position;//vecteur direction de boids vers voisin
 			forward = transform.forward;//vecteur devant le boids
 			float angle = Vector3.Angle(direction, forward);//calcul l'angle entre vecteur direction et vecteur devant
 			// A neighbour counts only if it is within AngleView degrees of forward and tagged
 			// "boid".
-			if(angle < AngleView) {//si boids dans secteur de l'angle, ajout du boid au tableau des boids voisins
+			if(angle < AngleView && Physics.OverlapSphere (transform.position, DistanceView)[i].transform != transform) {//si boids dans secteur de l'angle, ajout du boid au tableau des boids voisins
 				if(Physics.OverlapSphere (transform.position, DistanceView)[i].tag == "boid") VoisinsProches.push(Physics.OverlapSphere (transform.position, DistanceView)[i].transform);
 			}
 		}
@@ -82,7 +81,7 @@ public class Boids_Move : MonoBehaviour {
 		// Rule 2 : Keeping a comfortable distance from others
 		//Boids avoid being too close from each others
 		Vector3 v2 = new Vector3(0,0,0);//initialisation vecteur nul
-		int vr = 0;//compteur de boids
+		float vr = 0;//somme des ponderations des boids trop proches
 		foreach(Transform Loinville in VoisinsProches){
 			float l = Vector3.Distance(Loinville.position,transform.position);//distance entre voisins proches
 			if(l < OvercrowdDistance){//vecteur du boid vers les boids trop proches (pondéré par leur distance)
@@ -90,13 +89,12 @@ public class Boids_Move : MonoBehaviour {
 				// with OvercrowdDistance 0.2 gives 1.5.
 				float ponderee = ((1 - (l / OvercrowdDistance))+1);//ponderation en fonction de la distance
 				v2 += Loinville.position*ponderee;
+				vr += ponderee;
 			}
-			vr++;
 		}
 		if (vr > 0 ){
-			v2 /= vr;//Moyennage sur le vecteur par le nombre de boids proches
-			// Points away from the weighted mean of close neighbours, though the mean divides by
-			// every neighbour seen, not only the close ones.
+			v2 /= vr;//Moyennage sur le vecteur par la somme des ponderations
+			// Points away from the weighted mean of close neighbours.
 			v2 = transform.position - v2;
 			// Drops the push entirely once it exceeds 3 units, so only small corrections apply.
 			if (v2.magnitude > 3) v2 = new Vector3(0,0,0);//distance des boids a eviter est plus de 3 alors = 0
@@ -130,7 +128,7 @@ public class Boids_Move : MonoBehaviour {
 		// pull velocite round; forward is whatever the overlap loop last set, or zero if that loop
 		// never ran.
 		while(angve > 60){
-			direction = transform.position + velocite;//direction prend velocite + position pour avoir le vecteur directionnel
+			direction = velocite;//direction prend velocite pour avoir le vecteur directionnel
 			angve = Vector3.Angle(direction, forward);//angle entre velocite et devant pour voir si dans l'angle possible de mouvement
 			if(angve > 60)velocite += forward;//sinon modif de velocite pour rester dans l'angle visuel 
 		}

@@ -101,8 +101,8 @@ public class Boids_Spawner : MonoBehaviour {
 	foreach (Transform rabbit in flock) {
 		CenterOfMassOfFlock = CenterOfMassOfFlock + rabbit.position;//somme des position de boids
 	}
-	// When flock is empty this divides by zero and gives non-numeric components.
-	CenterOfMassOfFlock = CenterOfMassOfFlock/flock.length;//centre de masse en fonction de leur nombre
+	// An empty flock leaves the centre at zero.
+	if (flock.length > 0) CenterOfMassOfFlock = CenterOfMassOfFlock/flock.length;//centre de masse en fonction de leur nombre
 
 }
 }

@@ -213,4 +213,26 @@ public class ScriptsTests
 		spawner.MaxSpeed = 0.05f;
 		Assert.True(Steps(flock)[0] <= 0.05f + 1e-4f);
 	}
+
+	[Fact]
+	public void CloseNeighbourPushesAway()
+	{
+		// A neighbour just behind, in view all round; without the push an iron steps under 3.
+		Boids_Move[] flock = HandMadeFlock(new float[] { 500 }, new float[] { 500.05f }, new float[0]);
+		spawner.Rule1Weight = 0;
+		spawner.Rule2Weight = 200;
+		spawner.AngleView = 360;
+		Assert.True(Steps(flock)[0] > 5);
+	}
+
+	[Fact]
+	public void TurnStaysWithin60DegreesOfHeading()
+	{
+		// Facing away from the goal at the origin, far from it, and pulled back hard.
+		Transform iron = HandMadeFlock(new float[] { 500 }, new float[0], new float[0])[0].transform;
+		spawner.Rule4Weight = 1;
+		Vector3 start = iron.position;
+		Player.Run(Player.Step);
+		Assert.True(Vector3.Angle(iron.position - start, new Vector3(1, 0, 0)) <= 60.01f);
+	}
 }
