@@ -71,8 +71,8 @@ public class Boids_Move : MonoBehaviour {
 		Vector3 v1 = new Vector3(0,0,0);//initialisation vecteur nul
 		CenterOfMass = new Vector3(0,0,0);//centre de masse = 0
 		if(VoisinsProches.length > 0 ){
-			foreach (Transform v in VoisinsProches) {
-				CenterOfMass = CenterOfMass + v.position;//somme des position des voisins
+			foreach (Transform voisin in VoisinsProches) {
+				CenterOfMass = CenterOfMass + voisin.position;//somme des position des voisins
 			}
 			CenterOfMass = CenterOfMass / VoisinsProches.length;//moyenne des positions des voisins
 			v1 =  CenterOfMass - transform.position;//vecteur du boid vers le centre de masse des boids proches
@@ -82,13 +82,13 @@ public class Boids_Move : MonoBehaviour {
 		//Boids avoid being too close from each others
 		Vector3 v2 = new Vector3(0,0,0);//initialisation vecteur nul
 		float vr = 0;//somme des ponderations des boids trop proches
-		foreach(Transform Loinville in VoisinsProches){
-			float l = Vector3.Distance(Loinville.position,transform.position);//distance entre voisins proches
+		foreach(Transform voisin in VoisinsProches){
+			float l = Vector3.Distance(voisin.position,transform.position);//distance entre voisins proches
 			if(l < OvercrowdDistance){//vecteur du boid vers les boids trop proches (pondéré par leur distance)
 				// Weight runs from 2 at zero distance down to 1 at OvercrowdDistance, e.g. l = 0.1
 				// with OvercrowdDistance 0.2 gives 1.5.
 				float ponderee = ((1 - (l / OvercrowdDistance))+1);//ponderation en fonction de la distance
-				v2 += Loinville.position*ponderee;
+				v2 += voisin.position*ponderee;
 				vr += ponderee;
 			}
 		}
@@ -104,10 +104,10 @@ public class Boids_Move : MonoBehaviour {
 		//Boids try to match other's speed
 		AvgVelocite = new Vector3(0,0,0);//initialisation vecteur nul
 		Vector3 v3 = new Vector3(0,0,0);
-		foreach(Transform Groupe in VoisinsProches){
+		foreach(Transform voisin in VoisinsProches){
 			// Reads the neighbour's velocite from the last step, so the result depends on
 			// FixedUpdate order.
-			AvgVelocite = AvgVelocite + Groupe.GetComponent<Boids_Move>().velocite;//somme des vecteurs velocités des voisins proches
+			AvgVelocite = AvgVelocite + voisin.GetComponent<Boids_Move>().velocite;//somme des vecteurs velocités des voisins proches
 		}
 		if (VoisinsProches.length > 0){
 			AvgVelocite /= VoisinsProches.length;//moyenne des vecteurs velocités
