@@ -39,8 +39,8 @@ public class Boids_Spawner : MonoBehaviour {
 	 }
 	yield return new WaitForSeconds (BoidsActivateTimer);
 	// The first wave is removed when the second wave is released.
-	foreach (Transform fer in flock2){
-		Destroy(fer.gameObject);
+	foreach (Transform toaster in flock2){
+		Destroy(toaster.gameObject);
 	}
 	foreach (Transform fer in flock){//pour tous les boids du troupeau
 		fer.GetComponent<Boids_Move>().boidbehavior = true;//active le boids behavior
@@ -98,8 +98,8 @@ public class Boids_Spawner : MonoBehaviour {
 	//calcule le centre de masse du troupeau
 	void FixedUpdate(){
 	CenterOfMassOfFlock = new Vector3(0,0,0);//vecteur initialisation nul
-	foreach (Transform rabbit in flock) {
-		CenterOfMassOfFlock = CenterOfMassOfFlock + rabbit.position;//somme des position de boids
+	foreach (Transform fer in flock) {
+		CenterOfMassOfFlock = CenterOfMassOfFlock + fer.position;//somme des position de boids
 	}
 	// An empty flock leaves the centre at zero.
 	if (flock.length > 0) CenterOfMassOfFlock = CenterOfMassOfFlock/flock.length;//centre de masse en fonction de leur nombre
