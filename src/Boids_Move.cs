@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityScript.Lang;
 
 public class Boids_Move : MonoBehaviour {
-	float maxSpeed;
 	float Rule1Weight, Rule2Weight, Rule3Weight, Rule4Weight, MaxSpeed, DistanceView, AngleView, OvercrowdDistance;//Variable cible des le spawner
 	
 	Vector3 CenterOfMass, velocite, AvgVelocite;//vecteur de manipulation 
@@ -147,10 +146,9 @@ public class Boids_Move : MonoBehaviour {
 		transform.position = transform.position + velocite;//mouvement du boid
 		
 		//rend le tout en 2D a z constant
-		int n = 0;
 		// Pins z to 0 after each step so the flock stays in one plane.
 		Vector3 position = transform.position;
-		position.z = n;
+		position.z = 0;
 		transform.position = position;
 	}
 }
