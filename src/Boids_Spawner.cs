@@ -57,7 +57,7 @@ public class Boids_Spawner : MonoBehaviour {
 	// 500 steps of 0.01 s give about 5 s at best; the wait cannot be shorter than a frame, so it
 	// may take longer.
 	while(t<lerptime*100){//evite de recalculer a chaque frame pour avoir un mouvement smooth
-		// t and lerptime*100 are floats here, so the fraction climbs from 0 toward 1 rather than
+		// t is an int but lerptime*100 is a float, so the fraction climbs from 0 toward 1 rather than
 		// truncating.
 		cam.position = Vector3.Lerp(orig,dest,t/(lerptime*100));//lerp fait passer de la position de depart a lerptime
 		// Grows the orthographic size by 0.032 per step, about 16 units over the pan.
