@@ -127,8 +127,7 @@ public class Boids_Move : MonoBehaviour {
 		// pull velocite round; forward is whatever the overlap loop last set, or zero if that loop
 		// never ran.
 		while(angve > 60){
-			direction = velocite;//direction prend velocite pour avoir le vecteur directionnel
-			angve = Vector3.Angle(direction, forward);//angle entre velocite et devant pour voir si dans l'angle possible de mouvement
+			angve = Vector3.Angle(velocite, forward);//angle entre velocite et devant pour voir si dans l'angle possible de mouvement
 			if(angve > 60)velocite += forward;//sinon modif de velocite pour rester dans l'angle visuel 
 		}
 
